@@ -515,6 +515,8 @@ public class MessageCenter : MonoBehaviour
             socket.Off("mail", OnMail);
             socket.Off("friend", OnFriend);
             socket.Off("user_not_online", OnUserNotOnLine);
+            socket.Off("payment", OnPayment);
+            socket.Off("sendGift", OnSendGift);
 
             m_state_check_tick = -1;
             m_send_msg_que.Clear();

@@ -1,0 +1,8 @@
+namespace BaseNetworkFrame
+{
+    public class Order
+    {
+        public string id;
+        public string state = "new";
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameCore
+{
+	public class FightState
+	{
+		public bool InFight;
+	}
+}

@@ -1,0 +1,7 @@
+namespace NetworkFrame
+{
+    // A market item.
+    public class DynItem
+    {
+    }
+}

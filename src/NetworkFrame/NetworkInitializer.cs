@@ -1,0 +1,7 @@
+namespace NetworkFrame
+{
+    public class NetworkInitializer
+    {
+        public static string LoginURL;
+    }
+}

@@ -1,0 +1,8 @@
+namespace StreamLoad
+{
+    public class DownLoadUnitReq
+    {
+        // The suffix of downloaded units.
+        public static string GZNAME = ".gz";
+    }
+}

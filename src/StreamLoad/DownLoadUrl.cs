@@ -1,0 +1,7 @@
+namespace StreamLoad
+{
+    public class DownLoadUrl
+    {
+        public static string ResBaseURL;
+    }
+}
