@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -13,12 +12,7 @@ public class Localization
     {
         if (texts == null)
         {
-            texts = new Dictionary<string, string>();
-            foreach (string line in File.ReadAllLines(Application.dataPath + "/Resources/Localization.txt"))
-            {
-                int i = line.IndexOf('=');
-                if (i > 0) texts[line.Substring(0, i)] = line.Substring(i + 1);
-            }
+            texts = GameCore.GameManifestFinal.Read(Application.dataPath + "/Resources/Localization.txt");
         }
         return texts.ContainsKey(key) ? texts[key] : key;
     }

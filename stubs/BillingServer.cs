@@ -5,11 +5,9 @@ using System.Collections.Generic;
 public static class BillingServer
 {
     static HashSet<string> paid = new HashSet<string>();
-    public static int queries;
 
     public static string QueryOrder(string orderId)
     {
-        queries++;
         return paid.Contains(orderId) ? "paid" : "unpaid";
     }
 

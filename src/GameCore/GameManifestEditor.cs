@@ -11,7 +11,7 @@ namespace GameCore
 
 		public static void TryLoad()
 		{
-			if (values == null) values = GameManifestFinal.Read();
+			if (values == null) values = GameManifestFinal.Read(GameManifestFinal.file);
 		}
 
 		public static string GetRegion(string def)

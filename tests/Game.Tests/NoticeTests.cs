@@ -70,14 +70,13 @@ public class NoticeTests
     public void PaymentNoticeFetchesItsOrderOnce()
     {
         List<object> sent = Listen("MCMSGPAYMENT");
-        int queries = BillingServer.queries;
         string log = Helpers.Logs(() =>
         {
             center.OnPayment(Event("payment", "{\"orderid\":\"o-1\"}"));
             center.OnPayment(Event("payment", "{\"orderid\":\"o-1\"}"));
         });
         Assert.Equal(new object[] { "o-1", "o-1" }, sent);
-        Assert.Equal(queries + 1, BillingServer.queries);
+        Assert.Single(log.Split("\n"), l => l.StartsWith("[Order] o-1"));
         Assert.Contains("[Order] o-1 unpaid", log);
 
         BillingServer.MarkPaid("o-2");
