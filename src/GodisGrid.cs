@@ -202,7 +202,7 @@ public class GodisGirl : Single<GodisGirl>
         // float.Parse throw, aborting the whole CheckDataValid pass.
         if (StaticDatar.GetSingle().m_base_dic.ContainsKey(ratio_key))
         {
-            invali_ratio = float.Parse(StaticDatar.GetSingle().m_base_dic.GetElement(ratio_key).val);
+            invali_ratio = float.Parse(StaticDatar.GetSingle().m_base_dic.GetElement(ratio_key).val, System.Globalization.CultureInfo.InvariantCulture);
         }
         // The deviation is taken relative to the larger magnitude. For example, with self 20 and
         // master 120, num is 100 and max is 120, so 100/120 ≈ 0.83 exceeds 0.8 and the check

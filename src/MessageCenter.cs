@@ -369,7 +369,7 @@ public class MessageCenter : MonoBehaviour
                 case MessageErrorShowType.CHAT:
                     ChatInfo chat = new ChatInfo();
                     chat.cid = (int)Single<UserChatMsgData>.Instance.ActiveChatChannel;
-                    chat.msg = error.msg;
+                    chat.msg = msg;
                     chat.type = (int)NBoardMessageType.E_BMT_NOTIFICATION;
 					chat.time = Single<ServerTime>.Instance.ConvertToTimestamp(ServerTime.Now).ToString();
 					chat.id = "e";

@@ -455,11 +455,11 @@ namespace GameCore {
 			switch(q)
 			{
 			case QUALITY.LOW:
-				return quality == 1;
+				return quality != 1;
 			case QUALITY.MIDDLE:
-				return quality == 2;
+				return quality != 2;
 			case QUALITY.HIGH:
-				return quality == 3;
+				return quality != 3;
 			}
 			return false;
 		}
@@ -856,7 +856,7 @@ public class DyMarketViewGroup : Node
 			return ;
 
 		int index = 0;
-		for(; index < items.Count; ++index)
+		for(; index < items.Count && index < nodes.Count; ++index)
 		{
 			nodes[index].SetInfo(items[index]);
 			nodes[index].Go.SetActive(true);

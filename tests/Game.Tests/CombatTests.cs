@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using GameCore;
 using UnityEngine;
 using Xunit;
@@ -44,9 +45,19 @@ public class CombatTests
     public void RatioComesFromTheTableElseDefaults()
     {
         // Healing of 40 against the host's 100 deviates by 0.6: over the table's 0.5, under 0.8.
+        // The table's "0.5" is read the same on a device whose decimal separator is a comma.
         grid.CalculateSelfHpChange(2, 3, 40, 0, false);
         grid.CalculateMasterHpChange(2, 3, 100, 0, false);
-        grid.CheckDataValid();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            grid.CheckDataValid();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal(new object[] { "hero2" }, reports);
 
         JDBaseTable table = StaticDatar.GetSingle().m_base_dic;

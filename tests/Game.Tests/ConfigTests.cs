@@ -178,5 +178,10 @@ public class ConfigTests
         Assert.Equal(new[] { true, true, false }, group.nodes.ConvertAll(n => n.Go.activeSelf));
         group.SetInfo("not a list");
         Assert.False(group.nodes[2].Go.activeSelf);
+        // More items than prepared nodes: the nodes there are show the first items.
+        items.AddRange(new[] { new DynItem(), new DynItem() });
+        group.SetInfo(items);
+        Assert.Same(items[2], group.nodes[2].info);
+        Assert.True(group.nodes[2].Go.activeSelf);
     }
 }
