@@ -48,7 +48,7 @@ public class RoleCombatData
     /// value follows the current client state.
     /// </summary>
     public string UID { get { return God.GetSingle().GetEngine().Clienter.GetSprite(id) != null ? God.GetSingle().GetEngine().Clienter.GetSprite(id).GetRawInfo().uid : string.Empty; } }
-    public ClientSprite sprite { get { return God.GetSingle().GetEngine().Clienter.GetSprite(id) != null ? God.GetSingle().GetEngine().Clienter.GetSprite(id) : null; } }
+    public ClientSprite sprite { get { return God.GetSingle().GetEngine().Clienter.GetSprite(id); } }
     public bool IsHero { get { return God.GetSingle().GetEngine().Clienter.GetSprite(id) != null ? God.GetSingle().GetEngine().Clienter.GetSprite(id).IsHero() : false; } }
 }
 
@@ -207,14 +207,14 @@ public class GodisGirl : Single<GodisGirl>
         // The deviation is taken relative to the larger magnitude. For example, with self 20 and
         // master 120, num is 100 and max is 120, so 100/120 ≈ 0.83 exceeds 0.8 and the check
         // fails.
-        if (largerIsInvalid && num > 0 && max > 0 && ((float)num / (float)max > invali_ratio))
+        if (largerIsInvalid && num > 0 && max > 0 && ((float)num / max > invali_ratio))
         {
             return false;
         }
         else if (!largerIsInvalid && num < 0 && max > 0)
         {
             num = Math.Abs(num);
-            if ((float)num / (float)max > invali_ratio) return false;
+            if ((float)num / max > invali_ratio) return false;
         }
         return true;
     }

@@ -59,8 +59,7 @@ public class MessageCenter : MonoBehaviour
 
         // A GameObject named "SocketIO" with a SocketIOComponent must exist, or the GetComponent
         // call fails on null.
-        GameObject _socket = GameObject.Find("SocketIO");
-        socket = _socket.GetComponent<SocketIOComponent>();
+        socket = GameObject.Find("SocketIO").GetComponent<SocketIOComponent>();
 
         Debug.LogError("_url" + _url);
 
@@ -240,9 +239,7 @@ public class MessageCenter : MonoBehaviour
                 GameInfo.UserInfo.club.name = s.clubName;
                 GameInfo.UserInfo.club.level = s.val;
 
-                int n = (int)Single<AchievementData>.Instance.GetNumByAchieveType(5101);
-                n += 1;
-                Single<AchievementData>.Instance.WriteAchieveByType(5101, n);
+                Single<AchievementData>.Instance.WriteAchieveByType(5101, (int)Single<AchievementData>.Instance.GetNumByAchieveType(5101) + 1);
             }
             Single<UserChatMsgData>.Instance.PushMsg(Localization.Get(4850, Utility.OrangeColor(s.name)), CHANNEL.CLUB);
         }
@@ -337,10 +334,10 @@ public class MessageCenter : MonoBehaviour
         // error-table lookup.
         if (s.code == 203)
         {
-            Single<UIHandler>.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, string.Empty, Localization.Get("AccountLogout"), (StringCallBack)((m) =>
+            Single<UIHandler>.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, string.Empty, Localization.Get("AccountLogout"), (m) =>
             {
                 MonoSingle<GameLogical>.Instance.Relogin(false);
-            }));
+            });
 
             return;
         }

@@ -94,8 +94,7 @@ namespace GameCore {
 		//资料线
 		public static string StreamPath {
 			get {
-				string streamingPath = "jar:file://" + Application.dataPath + "!/assets/";
-				return streamingPath;
+				return "jar:file://" + Application.dataPath + "!/assets/";
 			}
 		}
 
@@ -109,8 +108,7 @@ namespace GameCore {
 					return true;
 				else
 				{
-					bool spalsh = bool.Parse(GameManifestFinal.Get ("game-splash", "true"));
-					return spalsh;
+					return bool.Parse(GameManifestFinal.Get ("game-splash", "true"));
 				}
 			}
 		}
@@ -336,10 +334,7 @@ namespace GameCore {
 		public static string FilePath {
 			get {
 				if (string.IsNullOrEmpty (catchFilePath)) {
-					string path = string.Empty;
-					path = Application.persistentDataPath;
-					path += "/client/";
-					catchFilePath = path;
+					catchFilePath = Application.persistentDataPath + "/client/";
 				}
 				return catchFilePath;
 			}
@@ -400,15 +395,13 @@ namespace GameCore {
 		{
 			// 删除本地资源未删除干净
 			Caching.CleanCache();
-			string path = FilePath;
 			if( !System.IO.Directory.Exists(FilePath) )
 				return;
 
 			string[] fileNames = System.IO.Directory.GetFiles(FilePath);
 			foreach( var fileName in fileNames ) {
-				string tmpPath = fileName;
-				if(fileName.EndsWith(".byte") && System.IO.File.Exists(tmpPath))
-					System.IO.File.Delete(tmpPath);
+				if(fileName.EndsWith(".byte") && System.IO.File.Exists(fileName))
+					System.IO.File.Delete(fileName);
 			}
 		}
 
@@ -432,8 +425,6 @@ namespace GameCore {
 			if (_width != Screen.width) {
 				Single<UIHandler>.Instance.ShowControl("QualityControl", 1060);
 			}
-			float width = Screen.width;
-			float height = Screen.height;
 			float fWidth = _width;
 			float proportion = fWidth / Screen.width;
 			float fHeight = Screen.height * proportion;
@@ -662,7 +653,6 @@ namespace GameCore {
 	
 				UnityEngine.PlayerPrefs.SetInt ("GameQuality", (int)value);
 				if (mRawW3 == -1) {
-					float ratio = (float)Screen.width / (float)Screen.height;
 					mRawW3 = Mathf.Min (Screen.width, HIGHT);
 					mRawW2 = Mathf.Min (Screen.width, MIDDLE);
 					mRawW1 = Mathf.Min (Screen.width, LOW);
@@ -797,7 +787,7 @@ namespace GameCore {
 				if (string.IsNullOrEmpty (_serverBranch)) {
 					string pfcode = AffcodeKey;
 					if (Single<GameInfo>.Instance.versionInfo != null
-						&& object.ReferenceEquals (Single<GameInfo>.Instance.versionInfo.pfcode, null) == false
+						&& Single<GameInfo>.Instance.versionInfo.pfcode != null
 						&& Single<GameInfo>.Instance.versionInfo.pfcode.ContainsKey (pfcode)) {
 						_serverBranch = Single<GameInfo>.Instance.versionInfo.pfcode [pfcode].branch;
 						Debug.Log ("[Config] affcode:" + pfcode + ", server branch: " + _serverBranch);
